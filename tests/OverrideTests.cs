@@ -58,18 +58,24 @@ public class OverrideTests
     }
 
     [Fact]
-    public void A_missing_target_path_makes_the_hook_show_its_error_object()
+    public void Overrides_without_a_target_are_skipped_and_the_rest_still_apply()
     {
         Host.Chair("Override/Chair");
         var hook = Host.Hook<StaticAssetHook>("Override/Chair");
         var assetOverride = hook.gameObject.AddComponent<AssetOverride>();
         assetOverride.overrideUuid = "missing-target";
         assetOverride.overrideObject = Host.Make("Overrides", hook.transform);
-        Host.Make("Table", assetOverride.overrideObject.transform).AddComponent<DeleteOverride>();
-        hook.gameObject.SetActive(true);
+        var seat = Host.Make("Seat", assetOverride.overrideObject.transform);
+        seat.AddComponent<DeleteOverride>();
+        Host.Make("Leg", seat.transform).AddComponent<DeleteOverride>();
+        Host.Make("Back", assetOverride.overrideObject.transform).AddComponent<DeleteOverride>();
 
-        Assert.True(hook.errorObject.activeSelf);
-        Assert.Null(hook.transform.Find("missing-target(Clone)"));
+        var output = Host.Capture(() => hook.gameObject.SetActive(true));
+        Assert.Contains("No object at \"/Seat/Leg\"", output);
+        var placed = hook.transform.Find("missing-target(Clone)");
+        Assert.Null(placed.Find("Seat"));
+        Assert.Null(placed.Find("Back"));
+        Assert.False(hook.errorObject.activeSelf);
     }
 
     [Fact]

@@ -112,7 +112,14 @@ public class AssetOverride : MonoBehaviour
             // "/Ov/Chair/Seat/Leg" under "/Ov/Chair" gives "/Seat/Leg", which is found as
             // "Seat/Leg" below the copy's root.
             var assetPath = path[overrideLen..];
-            var original_ = original.transform.Find(assetPath.TrimStart('/')).gameObject;
+            var original_ = original.transform.Find(assetPath.TrimStart('/'))?.gameObject;
+            // A path with no match, such as one below an object that an earlier DeleteOverride
+            // removed, is skipped so the remaining overrides still run.
+            if (!original_)
+            {
+                DLAsset.Logger.LogWarning($"No object at \"{assetPath}\" in the copy for the override at \"{path}\", skipping it");
+                continue;
+            }
             
             override_.ApplyOverride(original_);
         }
