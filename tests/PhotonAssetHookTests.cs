@@ -57,26 +57,23 @@ public class PhotonAssetHookTests
         Assert.False(hook.errorObject.activeSelf);
     }
 
-    [Theory]
-    [InlineData(true)]
-    [InlineData(false)]
-    public void Other_clients_register_the_override_copy_but_spawn_nothing(bool verifyInstantiation)
+    [Fact]
+    public void Other_clients_register_the_override_copy_but_spawn_nothing()
     {
         var chair = Host.Chair("Photon/Chair");
         var pool = new DefaultPool();
         PhotonNetwork.prefabPool = pool;
         PhotonNetwork.IsMasterClient = false;
         var hook = Host.Hook<PhotonAssetHook>("Photon/Chair");
-        hook.verifyInstantiation = verifyInstantiation;
         var assetOverride = hook.gameObject.AddComponent<AssetOverride>();
-        assetOverride.overrideUuid = "photon-" + verifyInstantiation;
+        assetOverride.overrideUuid = "photon-other-client";
         assetOverride.overrideObject = Host.Make("Overrides", hook.transform);
         hook.gameObject.SetActive(true);
 
         var registered = pool.ResourceCache["DlAssetPrefabOverrideStore/" + assetOverride.overrideUuid];
         Assert.Same(AssetOverride.GetPrefabStore().transform.Find(assetOverride.overrideUuid).gameObject, registered);
         Assert.NotSame(chair, registered);
-        Assert.Equal(verifyInstantiation, hook.errorObject.activeSelf);
+        Assert.False(hook.errorObject.activeSelf);
     }
 
     [Fact]

@@ -27,8 +27,6 @@ public abstract class AssetHookBase : MonoBehaviour
         try
         {
             var obj = InitAsset();
-            // PhotonAssetHook returns null on every non-master client. For that hook,
-            // verifyInstantiation decides whether those clients show errorObject.
             if (verifyInstantiation && !obj)
             {
                 DLAsset.Logger.LogError($"Something went wrong trying to initialize asset at {transform.GetPath()}");

@@ -75,8 +75,9 @@ public class PhotonAssetHook : AssetHookBase
         AddAssetToMultiplayer(assetPath, asset);
         try
         {
+            // Other clients receive the master's instance, so the registered asset is their result.
             if (!PhotonNetwork.IsMasterClient)
-                return null;
+                return asset;
         }
         catch (Exception)
         {
