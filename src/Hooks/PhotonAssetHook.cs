@@ -71,6 +71,8 @@ public class PhotonAssetHook : AssetHookBase
             // the shared uuid, for example "DlAssetPrefabOverrideStore/chair01".
             assetPath = "DlAssetPrefabOverrideStore/" + override_.overrideUuid;
         }
+        if (!asset)
+            return null;
 
         AddAssetToMultiplayer(assetPath, asset);
         try
@@ -87,10 +89,15 @@ public class PhotonAssetHook : AssetHookBase
         
         var position = transform.position;
         // Example: with the hook at (10,0,0) and the asset root's localPosition at (0,1,0),
-        // turning off the reset spawns the object at (10,1,0). Rotation is composed the same way,
-        // with the asset's local rotation applied after the hook's rotation.
+        // turning off the reset spawns the object at (10,1,0). The offset turns and scales with the
+        // hook, as a child's would. Rotation is composed the same way, with the asset's local
+        // rotation applied after the hook's rotation.
         if (!resetLocalPosition)
-            position += asset.transform.localPosition;
+        {
+            var offset = asset.transform.localPosition;
+            var scale = transform.lossyScale;
+            position += transform.rotation * new Vector3(offset.x * scale.x, offset.y * scale.y, offset.z * scale.z);
+        }
 
         var rotation = transform.rotation;
         if (!resetLocalRotation)

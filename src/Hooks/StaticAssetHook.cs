@@ -20,6 +20,8 @@ public class StaticAssetHook : AssetHookBase
             return null;
         if (TryGetComponent<Overrides.AssetOverride>(out var override_))
             asset = override_.GetOverridenPrefab(asset);
+        if (!asset)
+            return null;
 
         // The instance is created under this hook rather than under the inactive store, so it
         // follows this hook's active state.

@@ -21,8 +21,9 @@ public class DeleteComponentOverride : AssetOverrideBase
         if (!component)
             return false;
         
-        // Destroy takes effect at the end of the frame, not immediately.
-        Destroy(component);
+        // DestroyImmediate, because Destroy waits until the end of the frame and a hook copies
+        // the prefab within the same frame.
+        DestroyImmediate(component);
         return true;
     }
 }
