@@ -107,11 +107,10 @@ public class AssetOverride : MonoBehaviour
         {
             var override_ = overrides[i];
             var path = override_.transform.GetPath();
-            int overrideLen = overridePath.Length;
             // Removes overrideObject's own path prefix. For example, an override at
             // "/Ov/Chair/Seat/Leg" under "/Ov/Chair" gives "/Seat/Leg", which is found as
             // "Seat/Leg" below the copy's root.
-            var assetPath = path[overrideLen..];
+            var assetPath = path[overridePath.Length..];
             var original_ = original.transform.Find(assetPath.TrimStart('/'))?.gameObject;
             // A path with no match, such as one below an object that an earlier DeleteOverride
             // removed, is skipped so the remaining overrides still run.
